@@ -1,0 +1,377 @@
+using System;
+using System.Collections.Generic;
+using Ecosim.SceneData;
+using Ecosim.SceneData.Action;
+using Ecosim.SceneData.Procedure;
+using Ecosim.EcoScript;
+using SimpleJSON;
+
+/// <summary>
+/// Script for scenario setup and end-of-year checks: it shows the opening articles and ends the
+/// game or stops actions depending on the fish counts and the budget.
+/// </summary>
+public class EcoScript19 : EcoBase
+{
+	public readonly ScriptAction action;
+
+	//variables
+	
+	protected readonly List<int> AdKP;
+	protected readonly List<int> TileCount;
+	protected readonly List<int> ZonneBaars;
+	protected readonly List<int> JuvKP;
+	protected readonly List<int> ZBBorderCap;
+	protected readonly List<int> Snoek;
+	protected readonly List<int> BreedingAreaKP;
+	protected readonly List<int> BreedingAreaZB;
+	protected readonly List<int> JuvKPCatched;
+	protected readonly List<bool> IsVerontdiept;
+
+	public EcoScript19(Scene scene, ScriptAction action) : base(scene, action)
+	{
+		this.action = action;
+		
+		AdKP = (List<int>)scene.progression.variables["AdKP"];
+		
+		TileCount = (List<int>)scene.progression.variables["TileCount"];
+		
+		ZonneBaars = (List<int>)scene.progression.variables["ZonneBaars"];
+		
+		JuvKP = (List<int>)scene.progression.variables["JuvKP"];
+		
+		ZBBorderCap = (List<int>)scene.progression.variables["ZBBorderCap"];
+		
+		Snoek = (List<int>)scene.progression.variables["Snoek"];
+		
+		BreedingAreaKP = (List<int>)scene.progression.variables["BreedingAreaKP"];
+		
+		BreedingAreaZB = (List<int>)scene.progression.variables["BreedingAreaZB"];
+		
+		JuvKPCatched = (List<int>)scene.progression.variables["JuvKPCatched"];
+		
+		IsVerontdiept = (List<bool>)scene.progression.variables["IsVerontdiept"];
+		
+	}
+
+	protected int ZBCarryingCap {
+		get {
+			return (int)scene.progression.variables["ZBCarryingCap"];
+		}
+		set {
+			scene.progression.variables["ZBCarryingCap"] = value;
+		}
+	}
+
+	protected float JuvKPMort {
+		get {
+			return (float)scene.progression.variables["JuvKPMort"];
+		}
+		set {
+			scene.progression.variables["JuvKPMort"] = value;
+		}
+	}
+
+	protected float ZBMort {
+		get {
+			return (float)scene.progression.variables["ZBMort"];
+		}
+		set {
+			scene.progression.variables["ZBMort"] = value;
+		}
+	}
+
+	protected float DispersionVen0To1 {
+		get {
+			return (float)scene.progression.variables["DispersionVen0To1"];
+		}
+		set {
+			scene.progression.variables["DispersionVen0To1"] = value;
+		}
+	}
+
+	protected float DispersionVen1To0 {
+		get {
+			return (float)scene.progression.variables["DispersionVen1To0"];
+		}
+		set {
+			scene.progression.variables["DispersionVen1To0"] = value;
+		}
+	}
+
+	protected int JuvKPBorderCap {
+		get {
+			return (int)scene.progression.variables["JuvKPBorderCap"];
+		}
+		set {
+			scene.progression.variables["JuvKPBorderCap"] = value;
+		}
+	}
+
+	protected int JuvKPCarryingCap {
+		get {
+			return (int)scene.progression.variables["JuvKPCarryingCap"];
+		}
+		set {
+			scene.progression.variables["JuvKPCarryingCap"] = value;
+		}
+	}
+
+	protected float KPBirthRate {
+		get {
+			return (float)scene.progression.variables["KPBirthRate"];
+		}
+		set {
+			scene.progression.variables["KPBirthRate"] = value;
+		}
+	}
+
+	protected float ZBPredate {
+		get {
+			return (float)scene.progression.variables["ZBPredate"];
+		}
+		set {
+			scene.progression.variables["ZBPredate"] = value;
+		}
+	}
+
+	protected float ZBBirthRate {
+		get {
+			return (float)scene.progression.variables["ZBBirthRate"];
+		}
+		set {
+			scene.progression.variables["ZBBirthRate"] = value;
+		}
+	}
+
+	protected float AdKPMort {
+		get {
+			return (float)scene.progression.variables["AdKPMort"];
+		}
+		set {
+			scene.progression.variables["AdKPMort"] = value;
+		}
+	}
+
+	protected float JuvToAdRate {
+		get {
+			return (float)scene.progression.variables["JuvToAdRate"];
+		}
+		set {
+			scene.progression.variables["JuvToAdRate"] = value;
+		}
+	}
+
+	protected float SnoekBirthRate {
+		get {
+			return (float)scene.progression.variables["SnoekBirthRate"];
+		}
+		set {
+			scene.progression.variables["SnoekBirthRate"] = value;
+		}
+	}
+
+	protected float SnoekBorderCap {
+		get {
+			return (float)scene.progression.variables["SnoekBorderCap"];
+		}
+		set {
+			scene.progression.variables["SnoekBorderCap"] = value;
+		}
+	}
+
+	protected float SnoekMort {
+		get {
+			return (float)scene.progression.variables["SnoekMort"];
+		}
+		set {
+			scene.progression.variables["SnoekMort"] = value;
+		}
+	}
+
+	protected float ZBPredateOnSnoek {
+		get {
+			return (float)scene.progression.variables["ZBPredateOnSnoek"];
+		}
+		set {
+			scene.progression.variables["ZBPredateOnSnoek"] = value;
+		}
+	}
+
+	protected bool GridIsPlaced {
+		get {
+			return (bool)scene.progression.variables["GridIsPlaced"];
+		}
+		set {
+			scene.progression.variables["GridIsPlaced"] = value;
+		}
+	}
+
+	protected bool PublicInformed {
+		get {
+			return (bool)scene.progression.variables["PublicInformed"];
+		}
+		set {
+			scene.progression.variables["PublicInformed"] = value;
+		}
+	}
+
+	protected bool PermitObtained {
+		get {
+			return (bool)scene.progression.variables["PermitObtained"];
+		}
+		set {
+			scene.progression.variables["PermitObtained"] = value;
+		}
+	}
+
+	protected bool OverflowIsPlaced {
+		get {
+			return (bool)scene.progression.variables["OverflowIsPlaced"];
+		}
+		set {
+			scene.progression.variables["OverflowIsPlaced"] = value;
+		}
+	}
+
+	protected float ZBPredateOnZB {
+		get {
+			return (float)scene.progression.variables["ZBPredateOnZB"];
+		}
+		set {
+			scene.progression.variables["ZBPredateOnZB"] = value;
+		}
+	}
+
+	protected float SnoekPredateOnZB {
+		get {
+			return (float)scene.progression.variables["SnoekPredateOnZB"];
+		}
+		set {
+			scene.progression.variables["SnoekPredateOnZB"] = value;
+		}
+	}
+
+	protected float SnoekPredateOnSnoek {
+		get {
+			return (float)scene.progression.variables["SnoekPredateOnSnoek"];
+		}
+		set {
+			scene.progression.variables["SnoekPredateOnSnoek"] = value;
+		}
+	}
+
+	protected int SnoekCarryingCap {
+		get {
+			return (int)scene.progression.variables["SnoekCarryingCap"];
+		}
+		set {
+			scene.progression.variables["SnoekCarryingCap"] = value;
+		}
+	}
+
+	protected string lastMeasure {
+		get {
+			return (String)scene.progression.variables["lastMeasure"];
+		}
+		set {
+			scene.progression.variables["lastMeasure"] = value;
+		}
+	}
+
+	protected string lastMeasureGroup {
+		get {
+			return (String)scene.progression.variables["lastMeasureGroup"];
+		}
+		set {
+			scene.progression.variables["lastMeasureGroup"] = value;
+		}
+	}
+
+	protected int lastMeasureCount {
+		get {
+			return (int)scene.progression.variables["lastMeasureCount"];
+		}
+		set {
+			scene.progression.variables["lastMeasureCount"] = value;
+		}
+	}
+
+	protected string lastResearch {
+		get {
+			return (String)scene.progression.variables["lastResearch"];
+		}
+		set {
+			scene.progression.variables["lastResearch"] = value;
+		}
+	}
+
+	protected string lastResearchGroup {
+		get {
+			return (String)scene.progression.variables["lastResearchGroup"];
+		}
+		set {
+			scene.progression.variables["lastResearchGroup"] = value;
+		}
+	}
+
+	protected int lastResearchCount {
+		get {
+			return (int)scene.progression.variables["lastResearchCount"];
+		}
+		set {
+			scene.progression.variables["lastResearchCount"] = value;
+		}
+	}
+
+	private void LoadProgress(bool initScene)
+	{
+		// The opening articles appear only when a new scene starts, not when a saved game is
+		// loaded, so they are not shown twice.
+		if (initScene) {
+			// Action 15 begins disabled and has to be enabled elsewhere before a player can use
+			// it.
+			EnableAction(15, false);
+			
+			ShowArticle(3);
+			ShowArticle(0);
+			ShowArticle(4);
+			ShowArticle(8);
+			
+			ShowArticle(18);
+			ShowArticle(19);
+			ShowArticle(20);
+		}
+	}
+	
+	private void FinalizeSuccession()
+	{
+		int juvKP = 0;
+		int adKP = 0;
+		int zonneBaars = 0;
+		// Sums over ponds 0 to 2, so the count lists need at least three entries or indexing
+		// throws.
+		for (int i = 0; i <= 2; i++) {
+			juvKP += JuvKP[i];
+			adKP += AdKP[i];
+			zonneBaars += ZonneBaars[i];
+		}
+		// Juvenile and adult counts are checked together: either one being above zero keeps the
+		// game going. A zero or negative total ends the game.
+		if (juvKP <= 0 && adKP <= 0) {
+			ShowArticle(9);
+			progression.gameEnded = true;
+			allowMeasures = false;
+			allowResearch = false;
+		} else if (zonneBaars <= 0) {
+			ShowArticle(16);
+			progression.gameEnded = true;
+			allowMeasures = false;
+			allowResearch = false;
+		} else if (progression.budget <= 0) {
+			ShowArticle(15);
+			allowMeasures = false;
+			allowResearch = false;
+		}
+		LogDebug("Budget = "+progression.budget);
+	}
+}

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using Ecosim.SceneData;
+using Ecosim.SceneData.Variable;
+using Ecosim.SceneData.Action;
+
+using String = System.String;
+
+#pragma warning disable 168
+#pragma warning disable 219
+
+/// <summary>
+/// Display step that copies the simulation layers "Snoek", "ZB" and "JuvKP" into the species layers
+/// shown to the player.
+/// </summary>
+public class EcoScript29 : Ecosim.EcoScript.EcoBase
+{
+	public readonly Ecosim.SceneData.Action.ScriptAction action;
+	
+	// Variables
+	protected readonly List<int> AdKP;
+	protected readonly List<int> TileCount;
+	protected readonly List<int> ZonneBaars;
+	protected readonly List<int> JuvKP;
+	protected readonly List<int> ZBBorderCap;
+	protected readonly List<int> Snoek;
+	protected readonly List<int> BreedingAreaKP;
+	protected readonly List<int> BreedingAreaZB;
+	protected readonly List<int> JuvKPCatched;
+	protected readonly List<bool> IsVerontdiept;
+	
+	public EcoScript29 (Scene scene, ScriptAction action) : base (scene, action)
+	{
+		this.action = action;
+		AdKP = (List<int>)scene.progression.variables["AdKP"];
+		TileCount = (List<int>)scene.progression.variables["TileCount"];
+		ZonneBaars = (List<int>)scene.progression.variables["ZonneBaars"];
+		JuvKP = (List<int>)scene.progression.variables["JuvKP"];
+		ZBBorderCap = (List<int>)scene.progression.variables["ZBBorderCap"];
+		Snoek = (List<int>)scene.progression.variables["Snoek"];
+		BreedingAreaKP = (List<int>)scene.progression.variables["BreedingAreaKP"];
+		BreedingAreaZB = (List<int>)scene.progression.variables["BreedingAreaZB"];
+		JuvKPCatched = (List<int>)scene.progression.variables["JuvKPCatched"];
+		IsVerontdiept = (List<bool>)scene.progression.variables["IsVerontdiept"];
+	}
+	
+	protected  int ZBCarryingCap {
+		get { return (int)scene.progression.variables["ZBCarryingCap"]; }
+		set { scene.progression.variables["ZBCarryingCap"] = value; }
+	}
+	
+	protected  float JuvKPMort {
+		get { return (float)scene.progression.variables["JuvKPMort"]; }
+		set { scene.progression.variables["JuvKPMort"] = value; }
+	}
+	
+	protected  float ZBMort {
+		get { return (float)scene.progression.variables["ZBMort"]; }
+		set { scene.progression.variables["ZBMort"] = value; }
+	}
+	
+	protected  float DispersionVen0To1 {
+		get { return (float)scene.progression.variables["DispersionVen0To1"]; }
+		set { scene.progression.variables["DispersionVen0To1"] = value; }
+	}
+	
+	protected  float DispersionVen1To0 {
+		get { return (float)scene.progression.variables["DispersionVen1To0"]; }
+		set { scene.progression.variables["DispersionVen1To0"] = value; }
+	}
+	
+	protected  int JuvKPBorderCap {
+		get { return (int)scene.progression.variables["JuvKPBorderCap"]; }
+		set { scene.progression.variables["JuvKPBorderCap"] = value; }
+	}
+	
+	protected  int JuvKPCarryingCap {
+		get { return (int)scene.progression.variables["JuvKPCarryingCap"]; }
+		set { scene.progression.variables["JuvKPCarryingCap"] = value; }
+	}
+	
+	protected  float KPBirthRate {
+		get { return (float)scene.progression.variables["KPBirthRate"]; }
+		set { scene.progression.variables["KPBirthRate"] = value; }
+	}
+	
+	protected  float ZBPredate {
+		get { return (float)scene.progression.variables["ZBPredate"]; }
+		set { scene.progression.variables["ZBPredate"] = value; }
+	}
+	
+	protected  float ZBBirthRate {
+		get { return (float)scene.progression.variables["ZBBirthRate"]; }
+		set { scene.progression.variables["ZBBirthRate"] = value; }
+	}
+	
+	protected  float AdKPMort {
+		get { return (float)scene.progression.variables["AdKPMort"]; }
+		set { scene.progression.variables["AdKPMort"] = value; }
+	}
+	
+	protected  float JuvToAdRate {
+		get { return (float)scene.progression.variables["JuvToAdRate"]; }
+		set { scene.progression.variables["JuvToAdRate"] = value; }
+	}
+	
+	protected  float SnoekBirthRate {
+		get { return (float)scene.progression.variables["SnoekBirthRate"]; }
+		set { scene.progression.variables["SnoekBirthRate"] = value; }
+	}
+	
+	protected  float SnoekBorderCap {
+		get { return (float)scene.progression.variables["SnoekBorderCap"]; }
+		set { scene.progression.variables["SnoekBorderCap"] = value; }
+	}
+	
+	protected  float SnoekMort {
+		get { return (float)scene.progression.variables["SnoekMort"]; }
+		set { scene.progression.variables["SnoekMort"] = value; }
+	}
+	
+	protected  float ZBPredateOnSnoek {
+		get { return (float)scene.progression.variables["ZBPredateOnSnoek"]; }
+		set { scene.progression.variables["ZBPredateOnSnoek"] = value; }
+	}
+	
+	protected  bool GridIsPlaced {
+		get { return (bool)scene.progression.variables["GridIsPlaced"]; }
+		set { scene.progression.variables["GridIsPlaced"] = value; }
+	}
+	
+	protected  bool PublicInformed {
+		get { return (bool)scene.progression.variables["PublicInformed"]; }
+		set { scene.progression.variables["PublicInformed"] = value; }
+	}
+	
+	protected  bool PermitObtained {
+		get { return (bool)scene.progression.variables["PermitObtained"]; }
+		set { scene.progression.variables["PermitObtained"] = value; }
+	}
+	
+	protected  bool OverflowIsPlaced {
+		get { return (bool)scene.progression.variables["OverflowIsPlaced"]; }
+		set { scene.progression.variables["OverflowIsPlaced"] = value; }
+	}
+	
+	protected  float ZBPredateOnZB {
+		get { return (float)scene.progression.variables["ZBPredateOnZB"]; }
+		set { scene.progression.variables["ZBPredateOnZB"] = value; }
+	}
+	
+	protected  float SnoekPredateOnZB {
+		get { return (float)scene.progression.variables["SnoekPredateOnZB"]; }
+		set { scene.progression.variables["SnoekPredateOnZB"] = value; }
+	}
+	
+	protected  float SnoekPredateOnSnoek {
+		get { return (float)scene.progression.variables["SnoekPredateOnSnoek"]; }
+		set { scene.progression.variables["SnoekPredateOnSnoek"] = value; }
+	}
+	
+	protected  int SnoekCarryingCap {
+		get { return (int)scene.progression.variables["SnoekCarryingCap"]; }
+		set { scene.progression.variables["SnoekCarryingCap"] = value; }
+	}
+	
+	protected  string lastMeasure {
+		get { return (string)scene.progression.variables["lastMeasure"]; }
+		set { scene.progression.variables["lastMeasure"] = value; }
+	}
+	
+	protected  string lastMeasureGroup {
+		get { return (string)scene.progression.variables["lastMeasureGroup"]; }
+		set { scene.progression.variables["lastMeasureGroup"] = value; }
+	}
+	
+	protected  int lastMeasureCount {
+		get { return (int)scene.progression.variables["lastMeasureCount"]; }
+		set { scene.progression.variables["lastMeasureCount"] = value; }
+	}
+	
+	protected  string lastResearch {
+		get { return (string)scene.progression.variables["lastResearch"]; }
+		set { scene.progression.variables["lastResearch"] = value; }
+	}
+	
+	protected  string lastResearchGroup {
+		get { return (string)scene.progression.variables["lastResearchGroup"]; }
+		set { scene.progression.variables["lastResearchGroup"] = value; }
+	}
+	
+	protected  int lastResearchCount {
+		get { return (int)scene.progression.variables["lastResearchCount"]; }
+		set { scene.progression.variables["lastResearchCount"] = value; }
+	}
+	
+	/// <summary>
+	/// The three target layers are cleared first, so a tile absent from a source layer ends up
+	/// empty rather than keeping an old value.
+	/// </summary>
+	void DoSuccession()
+	{
+		Ecosim.SceneData.Data pike = base.progression.GetData ("Pike");
+		Ecosim.SceneData.Data spadefoot = base.progression.GetData ("Spadefoot");
+		Ecosim.SceneData.Data pumpkin = base.progression.GetData ("PumpkinseedSunfish");
+		pike.Clear ();
+		spadefoot.Clear ();
+		pumpkin.Clear ();
+		
+		// Don't be confused, there is no mistake in the mapping below
+		
+		Ecosim.SceneData.Data kpData = base.progression.GetData ("JuvKP");
+		Ecosim.SceneData.Data zbData = base.progression.GetData ("ZB");
+		Ecosim.SceneData.Data snoekData = base.progression.GetData ("Snoek");
+		// If the layers written by EcoScript26 are copied before it runs in the same step, they
+		// carry the previous step's distribution.
+		snoekData.CopyTo(pike);
+		zbData.CopyTo(pumpkin);
+		kpData.CopyTo(spadefoot);
+		
+	}
+	
+}
