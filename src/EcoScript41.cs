@@ -180,8 +180,8 @@ public class EcoScript41 : EcoBase
     }
 
     /// <summary>
-    /// A null or empty value here means no measure has been recorded; EcoScript42 relies on that to
-    /// decide whether to show its article.
+    /// No script sets this; EcoScript42 reads lastResearch, where a null or empty value means no
+    /// research has been recorded, to decide whether to show its article.
     /// </summary>
     protected string lastMeasure
     {

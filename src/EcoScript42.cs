@@ -4,7 +4,7 @@ using Ecosim.SceneData;
 using Ecosim.SceneData.Action;
 
 /// <summary>
-/// Scenario script that shows an article in 2015 if the player has recorded no measure by then.
+/// Scenario script that shows an article in 2015 if the player has recorded no research by then.
 /// </summary>
 public class EcoScript42 : EcoBase
 {
@@ -171,7 +171,7 @@ public class EcoScript42 : EcoBase
     }
 
     /// <summary>
-    /// Null and empty are both read as "no measure taken" in FinalizeSuccession.
+    /// Not read in FinalizeSuccession, which checks lastResearch: no script sets lastMeasure.
     /// </summary>
     protected string lastMeasure
     {
@@ -237,8 +237,8 @@ public class EcoScript42 : EcoBase
     private void FinalizeSuccession()
     {
         // IsNullOrEmpty is used so that a missing (null) value and a cleared ("") value of
-        // lastMeasure are treated the same.
-        if (year == 2015 && string.IsNullOrEmpty(lastMeasure))
+        // lastResearch are treated the same.
+        if (year == 2015 && string.IsNullOrEmpty(lastResearch))
         {
             // Dit artikel gebruiken we op 2015, alleen als de speler geen nulmeting heeft gedaan.
             ShowArticle(21);

@@ -1,0 +1,113 @@
+// Stand-in for the game program that loads the scripts in src/: it builds each action's script,
+// plays the years, and passes on what a player does. The game calls a script's private methods by
+// name; a script that has no such method is skipped.
+using System;
+using System.Linq;
+using System.Reflection;
+using Ecosim;
+using Ecosim.EcoScript;
+using Ecosim.SceneData;
+using Ecosim.SceneData.Action;
+
+public class GameControl
+{
+    public static GameControl self;
+
+    public readonly Scene scene;
+    private BasicAction selectedAction;
+    private UserInteraction selectedUI;
+
+    public GameControl(Scene scene)
+    {
+        self = this;
+        this.scene = scene;
+        var types = typeof(EcoBase).Assembly.GetTypes();
+        foreach (var action in scene.actions)
+        {
+            var type = types.First(t => t.Name == "EcoScript" + action.id);
+            action.script = (EcoBase)Activator.CreateInstance(type, scene, action);
+        }
+    }
+
+    /// <summary>The stand-in has no interface to redraw.</summary>
+    public static void InterfaceChanged()
+    {
+    }
+
+    /// <summary>Calls a script's method that takes these arguments; null where it has none.</summary>
+    public static object Call(EcoBase script, string name, params object[] args)
+    {
+        var method = script.GetType()
+            .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == name && Fits(m.GetParameters(), args));
+        return method?.Invoke(script, args);
+    }
+
+    private static bool Fits(ParameterInfo[] parameters, object[] args) =>
+        parameters.Length == args.Length &&
+        parameters.Zip(args, (p, a) => a == null ? !p.ParameterType.IsValueType : p.ParameterType.IsInstanceOfType(a)).All(ok => ok);
+
+    private object CallIfActive(int id, string name, params object[] args)
+    {
+        var action = scene.GetAction(id);
+        return action.isActive ? Call(action.script, name, args) : null;
+    }
+
+    /// <summary>Every script loads a new game.</summary>
+    public void NewGame()
+    {
+        foreach (var action in scene.actions)
+        {
+            Call(action.script, "LoadProgress", true);
+        }
+    }
+
+    /// <summary>
+    /// Plays one year: each phase in turn for every enabled action, in the scene's order. The
+    /// maps' hasChanged is reset once every DoSuccession has seen it, so a change made in a
+    /// FinalizeSuccession reaches next year's DoSuccession. Returns false once the game has ended.
+    /// </summary>
+    public bool PlayYear()
+    {
+        if (scene.progression.gameEnded)
+        {
+            return false;
+        }
+        foreach (var phase in new[] { "PrepareSuccession", "DoSuccession", "FinalizeSuccession" })
+        {
+            foreach (var action in scene.actions.Where(a => a.isActive).ToList())
+            {
+                if (action.isActive)
+                {
+                    Call(action.script, phase);
+                }
+            }
+            if (phase == "DoSuccession")
+            {
+                foreach (var data in scene.progression.AllData)
+                {
+                    data.hasChanged = false;
+                }
+            }
+        }
+        scene.progression.activeInventarisations.Clear();
+        scene.progression.year++;
+        return true;
+    }
+
+    /// <summary>A debug command typed for one action's script.</summary>
+    public void Debug(int id, string arg) => CallIfActive(id, "Debug", arg);
+}
+
+public static class ShowReports
+{
+    /// <summary>The questionnaire that the game shows, null when none is open.</summary>
+    public static string currentQuestionnaire;
+
+    public static void CancelCurrentQuestionnaire() => currentQuestionnaire = null;
+}
+
+public static class RenderGameMarkersMgr
+{
+    public delegate void ClickHandler(Coordinate c);
+}
