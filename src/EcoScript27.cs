@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Ecosim;
 using Ecosim.SceneData;
 using Ecosim.SceneData.Action;
 using Ecosim.SceneData.Procedure;

@@ -95,6 +95,53 @@ public class GameControl
         return true;
     }
 
+    private bool Allowed(BasicAction action) =>
+        action.isActive && (action is InventarisationAction ? scene.progression.allowResearch : scene.progression.allowMeasures);
+
+    /// <summary>
+    /// The player selects one of an action's UI entries. A disabled action can't be selected, a
+    /// measure needs allowMeasures and a survey allowResearch.
+    /// </summary>
+    public bool SelectAction(int id, int uiIndex = 0)
+    {
+        var action = scene.GetAction(id);
+        if (!Allowed(action))
+        {
+            return false;
+        }
+        DeselectAction(false);
+        selectedAction = action;
+        selectedUI = action.uiList[uiIndex];
+        Call(action.script, "ActionSelected", selectedUI);
+        return true;
+    }
+
+    /// <summary>A click on a tile reaches the onClick of the marker shown there, if there is one.</summary>
+    public bool ClickTile(int x, int y)
+    {
+        foreach (var marker in scene.progression.gameMarkers.ToList())
+        {
+            int value = scene.progression.GetData(marker.Key).Get(x, y);
+            if (value >= 1 && value <= marker.Value.names.Length)
+            {
+                marker.Value.onClick(new Coordinate(x, y));
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>The player closes the selected action, keeping or cancelling what was done.</summary>
+    public void DeselectAction(bool cancel)
+    {
+        if (selectedAction != null)
+        {
+            Call(selectedAction.script, "ActionDeselected", selectedUI, cancel);
+            selectedAction = null;
+            selectedUI = null;
+        }
+    }
+
     /// <summary>A debug command typed for one action's script.</summary>
     public void Debug(int id, string arg) => CallIfActive(id, "Debug", arg);
 }
