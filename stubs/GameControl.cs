@@ -142,6 +142,39 @@ public class GameControl
         }
     }
 
+    /// <summary>
+    /// The player selects tiles for an area or survey action. Each tile must pass the script's
+    /// CanSelectTile and lie in its GetSelectableArea, where the script has them. An area action's
+    /// new tiles go into its area map and add tiles x cost to the estimate. Returns the number of
+    /// tiles selected.
+    /// </summary>
+    public int SelectTiles(int id, int uiIndex, params Coordinate[] tiles)
+    {
+        var action = scene.GetAction(id);
+        if (!Allowed(action))
+        {
+            return 0;
+        }
+        var ui = action.uiList[uiIndex];
+        var selectable = Call(action.script, "GetSelectableArea", ui) as Data;
+        var accepted = tiles.Where(t => Call(action.script, "CanSelectTile", t.x, t.y, ui) is not false &&
+            (selectable == null || selectable.Get(t) > 0)).ToList();
+        if (accepted.Count == 0)
+        {
+            return 0;
+        }
+        var progression = scene.progression;
+        if (!progression.HasData(action.areaName))
+        {
+            progression.AddData(action.areaName, new SparseBitMap1(scene));
+        }
+        var area = progression.GetData(action.areaName);
+        var added = accepted.Where(t => area.Get(t) == 0).Distinct().ToList();
+        added.ForEach(t => area.Set(t, 1));
+        ui.estimatedTotalCostForYear += added.Count * ui.cost;
+        return added.Count;
+    }
+
     /// <summary>A debug command typed for one action's script.</summary>
     public void Debug(int id, string arg) => CallIfActive(id, "Debug", arg);
 }
