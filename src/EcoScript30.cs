@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Serialization;
-using System.Runtime.Remoting.Messaging;
 using System.Xml.Serialization;
 using Ecosim.SceneData;
 using Ecosim.SceneData.Action;

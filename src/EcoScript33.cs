@@ -108,6 +108,7 @@ public class EcoScript33 : EcoBase
 		  } else {
 			  continue;
 		  }
+		  totalValue++;
 		  
       // The pond number indexes the list, so AdKP must hold at least three entries.
       int AdKp = this.AdKP[vId];

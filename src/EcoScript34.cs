@@ -118,7 +118,6 @@ public class EcoScript34 : EcoBase {
 		Data display = new SparseBitMap8(scene);
 		Data text = new BitMap16(scene);
 
-		// Never incremented, so lastResearchCount is always recorded as zero.
 		int count = 0;
 
 		// Ben verplaatst !!!!!!!!!
@@ -141,6 +140,7 @@ public class EcoScript34 : EcoBase {
 			}
 
 			if (vennenIndex >= 0) {
+				count++;
 				int total = 0;
 				// Every tile in the same pond reports the same pond-wide total, not a per-tile
 				// count.

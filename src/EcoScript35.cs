@@ -104,7 +104,6 @@ public class EcoScript35 : EcoBase {
 		Data display = new SparseBitMap8(scene);
 		Data text = new BitMap16(scene);
 
-		// Never incremented, so the recorded research count is always zero.
 		int count = 0;
 
 		// Ben verplaatst !!!!!!!!!
@@ -125,6 +124,7 @@ public class EcoScript35 : EcoBase {
 			}
 
 			if (vennenIndex >= 0) {
+				count++;
 				int total = 0;
 				// The species is chosen by the survey's UI index: 1, 2, 3 and 4 map to the lists
 				// below; any other value leaves total at 0 and reports absence on every tile.

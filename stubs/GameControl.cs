@@ -144,7 +144,8 @@ public class GameControl
 
     /// <summary>
     /// The player selects tiles for an area or survey action. Each tile must pass the script's
-    /// CanSelectTile and lie in its GetSelectableArea, where the script has them. An area action's
+    /// CanSelectTile and lie in its GetSelectableArea, where the script has them. A survey becomes
+    /// an Inventarisation of the UI entry, active for the action's area this year. An area action's
     /// new tiles go into its area map and add tiles x cost to the estimate. Returns the number of
     /// tiles selected.
     /// </summary>
@@ -164,6 +165,13 @@ public class GameControl
             return 0;
         }
         var progression = scene.progression;
+        if (action is InventarisationAction)
+        {
+            var selection = new SparseBitMap1(scene);
+            accepted.ForEach(t => selection.Set(t, 1));
+            progression.activeInventarisations.Add((action.areaName, new Inventarisation(ui.name, selection, uiIndex, ui.cost)));
+            return selection.EnumerateNotZero().Count();
+        }
         if (!progression.HasData(action.areaName))
         {
             progression.AddData(action.areaName, new SparseBitMap1(scene));
