@@ -183,8 +183,30 @@ public class GameControl
         return added.Count;
     }
 
+    /// <summary>The player checks or unchecks a dialog; a checked one has its UI entry's cost as estimate.</summary>
+    public bool CheckDialog(int id, bool check)
+    {
+        var action = (DialogAction)scene.GetAction(id);
+        if (!Allowed(action))
+        {
+            return false;
+        }
+        action.isSelected = check;
+        action.uiList[0].estimatedTotalCostForYear = check ? action.uiList[0].cost : 0;
+        Call(action.script, check ? "DialogChecked" : "DialogUnchecked");
+        return true;
+    }
+
     /// <summary>A debug command typed for one action's script.</summary>
     public void Debug(int id, string arg) => CallIfActive(id, "Debug", arg);
+
+    /// <summary>Cheat 1 or 2 of a cheats action.</summary>
+    public void Cheat(int id, int nr) => CallIfActive(id, "ProcessCheat" + nr);
+
+    /// <summary>The value of a map shown to the player, as a conversion action gives it.</summary>
+    public float ConvertToFloat(int id, string dataName, int val) => (float)CallIfActive(id, "ConvertToFloat", dataName, val);
+
+    public string ConvertToString(int id, string dataName, int val) => (string)CallIfActive(id, "ConvertToString", dataName, val);
 }
 
 public static class ShowReports
