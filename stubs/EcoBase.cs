@@ -92,7 +92,7 @@ namespace Ecosim.EcoScript
             var name = (string)progression.variables["lastResearch"];
             var group = (string)progression.variables["lastResearchGroup"];
             var count = (int)progression.variables["lastResearchCount"];
-            foreach (var action in scene.actions.Where(a => a.isActive && a.script != null).ToList())
+            foreach (var action in scene.actions.Where(a => a.isActive))
             {
                 GameControl.Call(action.script, "ResearchConducted", name, group, count);
             }

@@ -75,7 +75,7 @@ public class GameControl
         }
         foreach (var phase in new[] { "PrepareSuccession", "DoSuccession", "FinalizeSuccession" })
         {
-            foreach (var action in scene.actions.Where(a => a.isActive).ToList())
+            foreach (var action in scene.actions)
             {
                 if (action.isActive)
                 {
@@ -159,7 +159,7 @@ public class GameControl
         var ui = action.uiList[uiIndex];
         var selectable = Call(action.script, "GetSelectableArea", ui) as Data;
         var accepted = tiles.Where(t => Call(action.script, "CanSelectTile", t.x, t.y, ui) is not false &&
-            (selectable == null || selectable.Get(t) > 0)).ToList();
+            (selectable == null || selectable.Get(t) > 0)).Distinct().ToList();
         if (accepted.Count == 0)
         {
             return 0;
@@ -170,14 +170,14 @@ public class GameControl
             var selection = new SparseBitMap1(scene);
             accepted.ForEach(t => selection.Set(t, 1));
             progression.activeInventarisations.Add((action.areaName, new Inventarisation(ui.name, selection, uiIndex, ui.cost)));
-            return selection.EnumerateNotZero().Count();
+            return accepted.Count;
         }
         if (!progression.HasData(action.areaName))
         {
             progression.AddData(action.areaName, new SparseBitMap1(scene));
         }
         var area = progression.GetData(action.areaName);
-        var added = accepted.Where(t => area.Get(t) == 0).Distinct().ToList();
+        var added = accepted.Where(t => area.Get(t) == 0).ToList();
         added.ForEach(t => area.Set(t, 1));
         ui.estimatedTotalCostForYear += added.Count * ui.cost;
         return added.Count;

@@ -1,18 +1,14 @@
-using Ecosim;
 using Ecosim.SceneData;
 using Xunit;
 
 /// <summary>The area measures and the water heights.</summary>
 public class AreaMeasureTests
 {
-    private static Coordinate[] Tiles(params (int x, int y)[] tiles) =>
-        System.Array.ConvertAll(tiles, t => new Coordinate(t.x, t.y));
-
     [Fact]
     public void Script8_AddsOnePikePerSelectedPondTile()
     {
         var game = new Game(8);
-        Assert.Equal(3, game.control.SelectTiles(8, 0, Tiles((85, 130), (86, 130), (100, 130), (10, 10))));
+        Assert.Equal(3, game.control.SelectTiles(8, 0, Game.Tiles((85, 130), (86, 130), (100, 130), (10, 10))));
         Assert.Equal(60, game.scene.GetAction(8).uiList[0].estimatedTotalCostForYear);
         game.control.PlayYear();
         Assert.Equal(new[] { 12, 7, 4 }, game.List("Snoek"));
@@ -24,7 +20,7 @@ public class AreaMeasureTests
     public void Script9_DredgedTilesBecomeSunfishBreedingArea()
     {
         var game = new Game(9);
-        Assert.Equal(3, game.control.SelectTiles(9, 0, Tiles((90, 126), (91, 126), (5, 5))));
+        Assert.Equal(3, game.control.SelectTiles(9, 0, Game.Tiles((90, 126), (91, 126), (5, 5))));
         game.control.PlayYear();
         Assert.Equal(1, game.Map("BreedingZB").Get(90, 126));
         Assert.Equal(1, game.Map("BreedingZB").Get(5, 5));
@@ -38,7 +34,7 @@ public class AreaMeasureTests
     public void Script13_RemovesTheSelectedCanalTiles()
     {
         var game = new Game(13);
-        Assert.Equal(2, game.control.SelectTiles(13, 0, Tiles((94, 110), (94, 111), (50, 50))));
+        Assert.Equal(2, game.control.SelectTiles(13, 0, Game.Tiles((94, 110), (94, 111), (50, 50))));
         game.control.PlayYear();
         Assert.Equal(0, game.Map("canals").Get(94, 110));
         Assert.Equal(0, game.Map("canals").Get(94, 111));
@@ -62,7 +58,7 @@ public class AreaMeasureTests
         game.control.PlayYear();
         Assert.Equal(1f, water.GetHeight(0, 0));
 
-        game.control.SelectTiles(13, 0, Tiles((94, 110)));
+        game.control.SelectTiles(13, 0, Game.Tiles((94, 110)));
         game.control.PlayYear();
         game.control.PlayYear();
         Assert.Equal(9.8f, water.GetHeight(0, 0), 4);
@@ -73,9 +69,9 @@ public class AreaMeasureTests
     public void NoAreaNoEffectAndNoCharge()
     {
         var game = new Game(8, 9, 13);
-        Assert.Equal(0, game.control.SelectTiles(13, 0, Tiles((50, 50))));
+        Assert.Equal(0, game.control.SelectTiles(13, 0, Game.Tiles((50, 50))));
         game.progression.allowMeasures = false;
-        Assert.Equal(0, game.control.SelectTiles(8, 0, Tiles((85, 130))));
+        Assert.Equal(0, game.control.SelectTiles(8, 0, Game.Tiles((85, 130))));
         game.control.PlayYear();
         Assert.Equal(100000, game.progression.budget);
         Assert.Equal(new[] { 10, 6, 4 }, game.List("Snoek"));

@@ -37,6 +37,9 @@ public class Game
 
     public Data Map(string name) => progression.GetData(name);
 
+    public static Ecosim.Coordinate[] Tiles(params (int x, int y)[] tiles) =>
+        Array.ConvertAll(tiles, t => new Ecosim.Coordinate(t.x, t.y));
+
     public int Sum(string map, string area) =>
         Map(area).EnumerateNotZero().Sum(c => Map(map).Get(c));
 }

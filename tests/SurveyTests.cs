@@ -1,14 +1,10 @@
 using System.Linq;
-using Ecosim;
 using Ecosim.SceneData;
 using Xunit;
 
 /// <summary>The surveys: selection, their layers and costs, and what they record as research.</summary>
 public class SurveyTests
 {
-    private static Coordinate[] Tiles(params (int x, int y)[] tiles) =>
-        System.Array.ConvertAll(tiles, t => new Coordinate(t.x, t.y));
-
     private static (Data map, Data values) Layer(Game game, string name) =>
         game.progression.surveyLayers.Where(l => l.name == name).Select(l => (l.map, l.values)).Single();
 
@@ -26,8 +22,8 @@ public class SurveyTests
         game.Map("JuvKP").Set(85, 130, 2);
         game.Map("JuvKP").Set(86, 130, 30);
         game.Map("ZB").Set(85, 130, 11);
-        Assert.Equal(3, game.control.SelectTiles(22, 0, Tiles((85, 130), (86, 130), (87, 130), (10, 10))));
-        Assert.Equal(1, game.control.SelectTiles(23, 0, Tiles((85, 130))));
+        Assert.Equal(3, game.control.SelectTiles(22, 0, Game.Tiles((85, 130), (86, 130), (87, 130), (10, 10))));
+        Assert.Equal(1, game.control.SelectTiles(23, 0, Game.Tiles((85, 130))));
         game.control.PlayYear();
 
         var (juvClasses, juvCounts) = Layer(game, "juvenile toad count");
@@ -45,7 +41,7 @@ public class SurveyTests
     {
         var game = new Game(28);
         game.Map("Snoek").Set(110, 145, 26);
-        game.control.SelectTiles(28, 0, Tiles((110, 145), (111, 145), (112, 145)));
+        game.control.SelectTiles(28, 0, Game.Tiles((110, 145), (111, 145), (112, 145)));
         game.control.PlayYear();
         var (classes, counts) = Layer(game, "pike count");
         Assert.Equal(4, classes.Get(110, 145));
@@ -61,8 +57,8 @@ public class SurveyTests
         game.Map("JuvKP").Set(86, 131, 6);
         game.Map("Snoek").Set(90, 135, 30);
         game.Map("biocidenmarker").Set(10, 10, 1);
-        Assert.Equal(3, game.control.SelectTiles(30, 0, Tiles((85, 130), (100, 130), (10, 10), (20, 20))));
-        game.control.SelectTiles(32, 0, Tiles((85, 130)));
+        Assert.Equal(3, game.control.SelectTiles(30, 0, Game.Tiles((85, 130), (100, 130), (10, 10), (20, 20))));
+        game.control.SelectTiles(32, 0, Game.Tiles((85, 130)));
         game.control.PlayYear();
 
         var toads = Layer(game, "fish traps Spadefoot").map;
@@ -80,14 +76,14 @@ public class SurveyTests
     {
         var game = new Game(33, 34);
         game.List("AdKP")[1] = 7;
-        game.control.SelectTiles(33, 0, Tiles((85, 130), (100, 130)));
+        game.control.SelectTiles(33, 0, Game.Tiles((85, 130), (100, 130)));
         game.control.PlayYear();
         var (grades, counts) = Layer(game, "adult toad count Spadefoot");
         Assert.Equal(new[] { 5, 3 }, new[] { grades.Get(85, 130), grades.Get(100, 130) });
         Assert.Equal(new[] { 100, 7 }, new[] { counts.Get(85, 130), counts.Get(100, 130) });
         AssertResearch(game, "adult toad count", 2);
 
-        game.control.SelectTiles(34, 0, Tiles((110, 145)));
+        game.control.SelectTiles(34, 0, Game.Tiles((110, 145)));
         game.control.PlayYear();
         Assert.Equal(5, Layer(game, "calling toads Spadefoot").map.Get(110, 145));
         AssertResearch(game, "calling toads", 1);
@@ -99,7 +95,7 @@ public class SurveyTests
     {
         var game = new Game(35);
         game.List("Snoek")[1] = 0;
-        game.control.SelectTiles(35, 2, Tiles((85, 130), (100, 130)));
+        game.control.SelectTiles(35, 2, Game.Tiles((85, 130), (100, 130)));
         game.control.PlayYear();
         var (display, present) = Layer(game, "pike presence");
         Assert.Equal(new[] { 2, 1 }, new[] { display.Get(85, 130), display.Get(100, 130) });
@@ -115,7 +111,7 @@ public class SurveyTests
         game.Set("PublicInformed", true);
         foreach (var id in new[] { 30, 32, 33, 34, 35 })
         {
-            game.control.SelectTiles(id, 0, Tiles((85, 130)));
+            game.control.SelectTiles(id, 0, Game.Tiles((85, 130)));
         }
         game.control.PlayYear();
         Assert.Equal(100000 - 420 - 350 - 210 - 210 - 200, game.progression.budget);
@@ -143,13 +139,13 @@ public class SurveyTests
     {
         var game = new Game(30, 49);
         game.Map("biocidenmarker").Set(10, 10, 1);
-        game.control.SelectTiles(30, 0, Tiles((10, 10)));
+        game.control.SelectTiles(30, 0, Game.Tiles((10, 10)));
         game.control.PlayYear();
         Assert.DoesNotContain(26, game.progression.articlesShown);
 
-        game.control.SelectTiles(30, 0, Tiles((85, 130)));
+        game.control.SelectTiles(30, 0, Game.Tiles((85, 130)));
         game.control.PlayYear();
-        game.control.SelectTiles(30, 0, Tiles((85, 130)));
+        game.control.SelectTiles(30, 0, Game.Tiles((85, 130)));
         game.control.PlayYear();
         Assert.Single(game.progression.articlesShown, 26);
         Assert.False(game.scene.GetAction(49).isActive);
@@ -159,10 +155,10 @@ public class SurveyTests
     public void ASurveyNeedsResearchAllowedAndTilesItCanSelect()
     {
         var game = new Game(22, 30);
-        Assert.Equal(0, game.control.SelectTiles(22, 0, Tiles((10, 10))));
-        Assert.Equal(0, game.control.SelectTiles(30, 0, Tiles((10, 10))));
+        Assert.Equal(0, game.control.SelectTiles(22, 0, Game.Tiles((10, 10))));
+        Assert.Equal(0, game.control.SelectTiles(30, 0, Game.Tiles((10, 10))));
         game.progression.allowResearch = false;
-        Assert.Equal(0, game.control.SelectTiles(22, 0, Tiles((85, 130))));
+        Assert.Equal(0, game.control.SelectTiles(22, 0, Game.Tiles((85, 130))));
         game.control.PlayYear();
         Assert.Empty(game.progression.surveyLayers);
         Assert.Equal(100000, game.progression.budget);
