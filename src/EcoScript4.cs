@@ -276,7 +276,7 @@ public class EcoScript4 : EcoBase
     float totSnoekBlrGlzBrs = SnoekPredateOnSnoek * Snoek[venNr] * (juvonadsnoekTotal / (ZonneBaars[venNr] + juvonadsnoekTotal + 0.01f));
 
     // PredatedByZonneBaars
-    float totSnoekZonnebaars = ZBPredateOnSnoek * ZonneBaars[venNr] * (ZonneBaars[venNr] / (ZonneBaars[venNr] + juvonadsnoekTotal + JuvKP[venNr] + 0.01f));
+    float totSnoekZonnebaars = ZBPredateOnSnoek * ZonneBaars[venNr] * (juvonadsnoekTotal / (ZonneBaars[venNr] + juvonadsnoekTotal + JuvKP[venNr] + 0.01f));
 
     // totLeft
     juvonadsnoekTotal = Math.Max(juvonadsnoekTotal - totSnoekBlrGlzBrs - totSnoekZonnebaars, 0);

@@ -148,6 +148,17 @@ public class YearlyScriptTests
 
         game.control.Debug(4, "distribute");
         Assert.Single(game.progression.errors);
+
+        // Sunfish eat pike by the pike's share of the prey: 0.1 x 150 x 10 / 360 = 0.42 in pond 0.
+        var eaten = new Game();
+        eaten.Set("SnoekMort", 0f);
+        eaten.Set("SnoekBirthRate", 0f);
+        eaten.Set("SnoekPredateOnSnoek", 0f);
+        eaten.Set("ZBPredateOnSnoek", 0.1f);
+        eaten.Set("DispersionVen0To1", 0f);
+        eaten.Set("DispersionVen1To0", 0f);
+        eaten.control.Debug(4, "succession");
+        Assert.Equal(new[] { 9, 5, 3 }, eaten.List("Snoek"));
     }
 
     [Fact]
