@@ -24,6 +24,9 @@ public class EcoScript26 : Ecosim.EcoScript.EcoBase
 	protected readonly List<int> BreedingAreaZB;
 	protected readonly List<int> JuvKPCatched;
 	protected readonly List<bool> IsVerontdiept;
+	// The three draws of a pond run within one clock tick, so each gets its own seed from here;
+	// generators seeded from the clock would all draw the same tiles.
+	static readonly System.Random seeds = new System.Random();
 	
 	public EcoScript26 (Scene scene, ScriptAction action) : base (scene, action)
 	{
@@ -213,14 +216,15 @@ public class EcoScript26 : Ecosim.EcoScript.EcoBase
 		
 		int actualBaars = 0;
 		
-		System.Random random = new System.Random();
+		System.Random random = new System.Random(seeds.Next());
 		
 		if (averageBaars < 1.0f)
 		{
 			// A tile gets 2 when r <= avg², and gets 1 when avg² < r <= avg - avg². Example: avg
 			// 0.3 gives 0.09 and 0.21, so 12% of tiles get 1 and 9% get 2, an expected 0.30 per
-			// tile. For avg of 0.5 or more, avg - avg² is at most avg², so no tile gets exactly 1.
-			float appeared2 = averageBaars * averageBaars;
+			// tile. From avg 0.5 the 2s are held at avg / 2 of the tiles, so that the expected
+			// total stays the input, and no tile gets exactly 1.
+			float appeared2 = Math.Min(averageBaars * averageBaars, averageBaars / 2);
 			float appeared1 = averageBaars - appeared2;
 			foreach (Ecosim.ValueCoordinate p in venData.EnumerateNotZero ())
 			{
@@ -286,13 +290,13 @@ public class EcoScript26 : Ecosim.EcoScript.EcoBase
 		
 		int actualKp = 0;
 		
-		System.Random random = new System.Random();
+		System.Random random = new System.Random(seeds.Next());
 		
 		if (averageKp < 1.0f)
 		{
 			// Two-tier draw; see DistributeZB. At an average of 0.5 or more, only the value 2 is
 			// placed.
-			float appeared2 = averageKp * averageKp;
+			float appeared2 = Math.Min(averageKp * averageKp, averageKp / 2);
 			float appeared1 = averageKp - appeared2;
             foreach (Ecosim.ValueCoordinate p in venData.EnumerateNotZero ())
 			{
@@ -352,13 +356,13 @@ public class EcoScript26 : Ecosim.EcoScript.EcoBase
 		
 		int actualSnoek = 0;
 		
-		System.Random random = new System.Random();
+		System.Random random = new System.Random(seeds.Next());
 
 		
 		// Two-tier draw; see DistributeZB.
 		if (averageSnoek < 1.0f)
 		{
-			float appeared2 = averageSnoek * averageSnoek;
+			float appeared2 = Math.Min(averageSnoek * averageSnoek, averageSnoek / 2);
 			float appeared1 = averageSnoek - appeared2;
             foreach (Ecosim.ValueCoordinate p in venData.EnumerateNotZero ())
 			{

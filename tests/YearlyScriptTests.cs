@@ -231,6 +231,9 @@ public class YearlyScriptTests
     {
         var game = new Game();
         game.List("ZonneBaars")[0] = 5000;
+        // Pond 1 has 104 tiles, so 100 of each averages 0.96 a tile and should place about 100.
+        game.List("JuvKP")[1] = 100;
+        game.List("Snoek")[1] = 100;
         game.control.Debug(26, "distribute");
 
         for (int pond = 0; pond < 3; pond++)
@@ -240,6 +243,7 @@ public class YearlyScriptTests
             Assert.Equal(game.List("Snoek")[pond], game.Sum("Snoek", "Ven" + pond));
         }
         Assert.InRange(game.List("ZonneBaars")[0], 1, 210 * 20);
+        Assert.All(new[] { "ZonneBaars", "JuvKP", "Snoek" }, name => Assert.InRange(game.List(name)[1], 60, 140));
         Assert.All(game.Map("ZB").EnumerateNotZero(), c => Assert.InRange(c.v, 1, 20));
         Assert.All(game.Map("Snoek").EnumerateNotZero(), c => Assert.InRange(c.v, 1, 2));
 
