@@ -122,6 +122,7 @@ public class EcoScript5 : Ecosim.EcoScript.EcoBase
         budget -= action.uiList[0].estimatedTotalCostForYear;
         action.uiList[0].estimatedTotalCostForYear = 0;
 		SparseBitMap8 markers = progression.GetData<SparseBitMap8>(AREA);
+		bool[] drained = new bool[3];
 		// Only nonzero cells are visited, so cells at 1 (off) are passed over by the check below.
 		markers.ProcessNotZero((x, y, val, ignore) =>
 		{
@@ -133,8 +134,9 @@ public class EcoScript5 : Ecosim.EcoScript.EcoBase
                 for (int i=0; i<=2; i++)
 				{
                     Ecosim.SceneData.Data v_i = progression.GetData("Ven"+i);
-					if (v_i.Get(x, y)>0)
+					if (v_i.Get(x, y)>0 && !drained[i])
                     {
+						drained[i] = true;
 						// The sum of two uniform draws minus 1 lies in [-1, 1], and clamping at 0
 						// gives a surviving fraction of 0 to 5%, or 0 about half the time. For
 						// example, draws of 0.8 and 0.6 give 0.4 × 0.05 = 0.02, so 1000 fish
@@ -145,8 +147,8 @@ public class EcoScript5 : Ecosim.EcoScript.EcoBase
                         // caps it at 8%. Survival is zero more often than for the other two
                         // species.
                         float pos = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - (float)1.2)*0.1f);
-						// A cell that lies in more than one pond cuts each of those ponds. Each
-						// marked cell in a pond applies its own cut again, so the cuts multiply.
+						// A cell that lies in more than one pond cuts each of those ponds. A pond
+						// is cut once, however many of its cells are marked.
 						JuvKP[i] = (int)(jubkp * JuvKP[i]);
 						Snoek[i] = (int)(slak * Snoek[i]);
                         ZonneBaars[i] = (int)(pos * ZonneBaars[i]);

@@ -277,6 +277,7 @@ using Ecosim.Book;
 
             // remove markers and execute action
             bool hasActiveMarkers = false;
+            bool[] cut = new bool[3];
             var markers = progression.GetData<SparseBitMap8>(AREA);
 
 			markers.ProcessNotZero(delegate(int x, int y, int val, object ignore)
@@ -286,13 +287,14 @@ using Ecosim.Book;
 				if (val >= 2)
 				{
 					// The tile is checked against all three pond layers. A tile marked in more
-					// than one layer reduces every pond it belongs to, and each reduction
-					// multiplies on top of the last.
+					// than one layer reduces every pond it belongs to, and each pond is cut once,
+					// however many of its tiles are marked.
 					for (int tier=0; tier <= 2; tier++)
 					{
 						var ven = progression.GetData("Ven" + tier);
-						if (ven.Get(x, y) > 0)
+						if (ven.Get(x, y) > 0 && !cut[tier])
 						{
+							cut[tier] = true;
 							// ok, we selected a tile that is part of this ven.
 							// the fish populations are reduced to at most 5%
 

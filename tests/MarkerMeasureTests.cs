@@ -18,6 +18,20 @@ public class MarkerMeasureTests
         return game;
     }
 
+    /// <summary>Marks five tiles of pond 1, holding a million of each fish, and plays a year, ten times.</summary>
+    private static bool AnyFishLeftAfterFiveMarksInPond1(int id) =>
+        Enumerable.Range(0, 10).Any(_ =>
+        {
+            var game = Marked(id, (97, 130), (98, 130), (99, 130), (100, 130), (101, 130));
+            var species = new[] { "JuvKP", "Snoek", "ZonneBaars" };
+            foreach (var name in species)
+            {
+                game.List(name)[1] = 1000000;
+            }
+            game.control.PlayYear();
+            return species.Any(name => game.List(name)[1] > 0);
+        });
+
     [Fact]
     public void Script5_DrainsMarkedPondsOnceAndCancelPutsBackTheMarks()
     {
@@ -39,6 +53,9 @@ public class MarkerMeasureTests
         Assert.Equal(new[] { 100, 60 }, game.List("ZonneBaars").Skip(1));
         Assert.Equal(1, game.Map("droogleggenmarker").Get(85, 130));
         Assert.Equal(0, game.scene.GetAction(5).uiList[0].estimatedTotalCostForYear);
+
+        // Each cut keeps at most a few percent, so cuts repeated per marked tile would leave nothing.
+        Assert.True(AnyFishLeftAfterFiveMarksInPond1(5));
     }
 
     [Fact]
@@ -63,6 +80,7 @@ public class MarkerMeasureTests
         Assert.InRange(game.List("ZonneBaars")[1], 0, 5);
         Assert.Equal(150, game.List("ZonneBaars")[0]);
         Assert.Equal(100000 - 250, game.progression.budget);
+        Assert.True(AnyFishLeftAfterFiveMarksInPond1(7));
     }
 
     [Fact]
