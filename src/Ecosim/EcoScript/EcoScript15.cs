@@ -346,10 +346,10 @@ namespace Ecosim.EcoScript
 							// the pond, so 7 juveniles gives 3 caught and 4 left. This line runs
 							// once for every marked tile that lies in the pond, so a pond covering
 							// three marked tiles is halved three times, for example 100 to 50 to
-							// 25 to 13. JuvKPCatched is overwritten on each pass, so it holds only
-							// the last halving, not the year's total.
-							JuvKPCatched[Venx] = JuvKP [Venx]/2; 
-							JuvKP [Venx] = JuvKP [Venx] - JuvKPCatched [Venx];
+							// 25 to 13. JuvKPCatched adds up every halving, so it holds the
+							// year's total catch.
+							JuvKPCatched[Venx] += JuvKP [Venx]/2; 
+							JuvKP [Venx] = JuvKP [Venx] - JuvKP [Venx]/2;
 						}
 					}
 
