@@ -127,16 +127,23 @@ public class YearlyScriptTests
         Assert.Single(game.progression.errors);
     }
 
-    [Fact]
-    public void Script4_GrowsPikeThenDispersesThem()
+    /// <summary>Pike without mortality, cannibalism or dispersion.</summary>
+    private static Game Pike(float birthRate, float eatenBySunfish)
     {
         var game = new Game();
         game.Set("SnoekMort", 0f);
-        game.Set("SnoekBirthRate", 0.5f);
+        game.Set("SnoekBirthRate", birthRate);
         game.Set("SnoekPredateOnSnoek", 0f);
-        game.Set("ZBPredateOnSnoek", 0f);
+        game.Set("ZBPredateOnSnoek", eatenBySunfish);
         game.Set("DispersionVen0To1", 0f);
         game.Set("DispersionVen1To0", 0f);
+        return game;
+    }
+
+    [Fact]
+    public void Script4_GrowsPikeThenDispersesThem()
+    {
+        var game = Pike(0.5f, 0f);
         game.control.Debug(4, "succession");
         Assert.Equal(new[] { 15, 9, 6 }, game.List("Snoek"));
 
@@ -150,13 +157,7 @@ public class YearlyScriptTests
         Assert.Single(game.progression.errors);
 
         // Sunfish eat pike by the pike's share of the prey: 0.1 x 150 x 10 / 360 = 0.42 in pond 0.
-        var eaten = new Game();
-        eaten.Set("SnoekMort", 0f);
-        eaten.Set("SnoekBirthRate", 0f);
-        eaten.Set("SnoekPredateOnSnoek", 0f);
-        eaten.Set("ZBPredateOnSnoek", 0.1f);
-        eaten.Set("DispersionVen0To1", 0f);
-        eaten.Set("DispersionVen1To0", 0f);
+        var eaten = Pike(0f, 0.1f);
         eaten.control.Debug(4, "succession");
         Assert.Equal(new[] { 9, 5, 3 }, eaten.List("Snoek"));
     }
