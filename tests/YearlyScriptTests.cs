@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>The scripts that run each year or on events (issue: build, start and yearly scripts).</summary>
+/// <summary>The scripts that run each year or on events.</summary>
 public class YearlyScriptTests
 {
     /// <summary>Growth without losses: each pond gains half its count, within the breeding cap.</summary>
