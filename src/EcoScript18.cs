@@ -242,7 +242,7 @@ public class EcoScript18 : EcoBase
   {
     // action.uiList must have at least one entry, or this throws. The cast to long drops any
     // fractional part of the cost.
-    budget -= (long)action.uiList[0].estimatedTotalCostForYear;
+    budget -= action.uiList[0].estimatedTotalCostForYear;
     action.uiList[0].estimatedTotalCostForYear = 0;
 
     if (action.isSelected)

@@ -212,7 +212,7 @@ public class EcoScript26 : Ecosim.EcoScript.EcoBase
 			return;
 		// With TileCount zero and a positive count this gives float infinity, not an exception,
 		// and the else branch then runs.
-		float averageBaars = (float)baars / (float)n;
+		float averageBaars = (float)baars / n;
 		
 		int actualBaars = 0;
 		
@@ -286,7 +286,7 @@ public class EcoScript26 : Ecosim.EcoScript.EcoBase
 		if (kp <= 0)
 			return;
 		// A zero TileCount gives infinity here, as in DistributeZB.
-		float averageKp = (float)kp / (float)n;
+		float averageKp = (float)kp / n;
 		
 		int actualKp = 0;
 		
@@ -352,7 +352,7 @@ public class EcoScript26 : Ecosim.EcoScript.EcoBase
 		if (snoek <= 0)
 			return;
 		// A zero TileCount gives infinity here, as in DistributeZB.
-		float averageSnoek = (float)snoek / (float)n;
+		float averageSnoek = (float)snoek / n;
 		
 		int actualSnoek = 0;
 		

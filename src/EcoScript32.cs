@@ -147,17 +147,17 @@ public class EcoScript32 : EcoBase
             // The ponds are checked in the order Ven0, Ven1, Ven2, so a tile marked in more than
             // one pond always counts for the first match. The pond numbers shown are one-based
             // (Ven0 is reported as 1).
-            if (ven0.Get((int)coord.x, (int)coord.y) > 0)
+            if (ven0.Get(coord.x, coord.y) > 0)
             {
                 ven = ven0;
                 venVar = 1;
             }
-            else if (ven1.Get((int)coord.x, (int)coord.y) > 0)
+            else if (ven1.Get(coord.x, coord.y) > 0)
             {
                 ven = ven1;
                 venVar = 2;
             }
-            else if (ven2.Get((int)coord.x, (int)coord.y) > 0)
+            else if (ven2.Get(coord.x, coord.y) > 0)
             {
                 ven = ven2;
                 venVar = 3;

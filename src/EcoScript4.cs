@@ -305,8 +305,8 @@ public class EcoScript4 : EcoBase
     // Both amounts are taken from the counts before any move, so the two directions do not affect
     // each other within a single step. With a factor of 1.5, 40 fish and a rate of 0.1, 6 fish
     // leave pool 0.
-    double snoekVen0_1 = ((rand.NextDouble() + rand.NextDouble()) * snoekVen0 * (double)DispersionVen0To1);
-    double snoekVen1_0 = ((rand.NextDouble() + rand.NextDouble()) * snoekVen1 * (double)DispersionVen1To0);
+    double snoekVen0_1 = ((rand.NextDouble() + rand.NextDouble()) * snoekVen0 * DispersionVen0To1);
+    double snoekVen1_0 = ((rand.NextDouble() + rand.NextDouble()) * snoekVen1 * DispersionVen1To0);
 
     snoekVen0 -= snoekVen0_1;
     snoekVen1 += snoekVen0_1;

@@ -146,7 +146,7 @@ public class EcoScript5 : Ecosim.EcoScript.EcoBase
                         // The offset of 1.2 shifts the range to [-1.2, 0.8], and the factor 0.1
                         // caps it at 8%. Survival is zero more often than for the other two
                         // species.
-                        float pos = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - (float)1.2)*0.1f);
+                        float pos = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1.2f)*0.1f);
 						// A cell that lies in more than one pond cuts each of those ponds. A pond
 						// is cut once, however many of its cells are marked.
 						JuvKP[i] = (int)(jubkp * JuvKP[i]);

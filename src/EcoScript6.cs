@@ -128,8 +128,8 @@ public class EcoScript6 : Ecosim.EcoScript.EcoBase
 						// Each marked cell inside a pond multiplies that pond's count by 0.45,
 						// truncated. Two marked cells in the same pond give 0.45 × 0.45 ≈ 0.20, so
 						// 100 fish become 45 and then 20.
-						Snoek[i] = (int)((float)0.45 * Snoek[i]);
-                        ZonneBaars[i] = (int)((float)0.45 * ZonneBaars[i]);
+						Snoek[i] = (int)(0.45f * Snoek[i]);
+                        ZonneBaars[i] = (int)(0.45f * ZonneBaars[i]);
                     }
 				}
             }

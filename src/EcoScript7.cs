@@ -306,9 +306,9 @@ using Ecosim.Book;
 
 							// The int cast truncates, so small populations drop to 0 easily. For
 							// example, 19 * 0.05 = 0.95 truncates to 0.
-							JuvKP[tier]       = (int)((float)JuvKP[tier]       * jaspercentage);
-							Snoek[tier]       = (int)((float)Snoek[tier]       * snoekpercentage);
-							ZonneBaars[tier]  = (int)((float)ZonneBaars[tier]  * zbpercentage);
+							JuvKP[tier]       = (int)(JuvKP[tier]       * jaspercentage);
+							Snoek[tier]       = (int)(Snoek[tier]       * snoekpercentage);
+							ZonneBaars[tier]  = (int)(ZonneBaars[tier]  * zbpercentage);
 
 							hasActiveMarkers = true;
 						}
