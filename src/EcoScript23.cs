@@ -219,12 +219,9 @@ public class EcoScript23 : Ecosim.EcoScript.EcoBase {
 			var zb = progression.GetData("ZB");
 			var translated_data_raw = new Ecosim.SceneData.SparseBitMap8(scene);
 			var translated_data_val = new Ecosim.SceneData.SparseBitMap8(scene);
-			// samples is counted per selected tile but never read after the loop.
-			int samples = 0;
 
 			foreach (var coordVal in selMap.EnumerateNotZero()) {
 				var coord = (Ecosim.Coordinate) coordVal;
-				samples++;
 				var zb_kp = zb.Get(coord);
 				// A count of zero or below leaves the class unset on this tile, so it reads as
 				// zero in the class map while the raw count is still stored below.

@@ -151,11 +151,9 @@ public class EcoScript39 : EcoBase {
       var juvData = progression.GetData("JuvKP");
       var map = new SparseBitMap8(scene);
       var data = new SparseBitMap8(scene);
-      var count = 0;
       // Only tiles with a nonzero selection value are visited.
       foreach(ValueCoordinate val in presence.EnumerateNotZero()) {
         Coordinate coord = val;
-        count++;
         int juv = juvData.Get(coord);
         // A count of zero or below leaves the class map at 0. Bands run 1–3 to class 1, 4–10 to
         // class 2, 11–25 to class 3 and above 25 to class 4. For example, 12 gives class 3.

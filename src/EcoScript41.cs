@@ -287,13 +287,11 @@ public class EcoScript41 : EcoBase
             var groupMap = new SparseBitMap8(scene);
             // Holds the raw pike count per selected tile, next to the class map.
             var snoekGroupMap = new SparseBitMap8(scene);
-            int snoekCount = 0;
 
             // Only tiles with a nonzero selection value are visited, so an empty selection adds an
             // inventarisation with empty maps.
             foreach (Coordinate c in measurres.EnumerateNotZero())
             {
-                snoekCount++;
                 int value = snoek.Get(c);
                 // A count of zero or below sets no class, so the tile keeps its default in
                 // groupMap. The raw value, negative ones included, still goes to snoekGroupMap.

@@ -236,7 +236,6 @@ using Ecosim.Book;
 				{
 
 					// Add snook fish to the ven the tile belongs to
-					int addAmountSnook = 1;
 
 					// The else-if chain credits a tile only to the first pond layer it belongs to,
 					// checking Ven0 first, then Ven1, then Ven2. This means a tile is never
@@ -244,15 +243,15 @@ using Ecosim.Book;
 					// adds nothing.
 					if (ven0.Get(pos) > 0)
 					{
-						Snoek[0] += addAmountSnook;
+						Snoek[0] += snoekPerTile;
 					}
 					else if (ven1.Get(pos) > 0)
 					{
-						Snoek[1] += addAmountSnook;
+						Snoek[1] += snoekPerTile;
 					}
 					else if (ven2.Get(pos) > 0)
 					{
-						Snoek[2] += addAmountSnook;
+						Snoek[2] += snoekPerTile;
 					}
 				}
 			}    
