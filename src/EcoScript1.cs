@@ -99,10 +99,10 @@ public class EcoScript1 : Ecosim.EcoScript.EcoBase
     /// </summary>
     private void CalculateGrowth(int venNr)
     {
-        var breadingAreaZB = BreedingAreaZB[venNr];
+        var breedingAreaZB = BreedingAreaZB[venNr];
         // Births are capped by breeding area, not by total population. A pond with zero breeding
         // tiles gets no births at all.
-        var maxZB = breadingAreaZB * ZBBorderCap[venNr];
+        var maxZB = breedingAreaZB * ZBBorderCap[venNr];
         var start = ZonneBaars[venNr];
         var lostByConstant = ZBMort * start;
         var reproQ = Math.Min((start - lostByConstant) * ZBBirthRate, maxZB);

@@ -106,11 +106,11 @@ public class EcoScript2 : EcoBase
     {
         var BreedingArea = BreedingAreaKP[venNr];
         // Upper limit on births per step, so a pond with no breeding tiles gets no births at all.
-        var MaxJuvKPDepth = BreedingArea * JuvKPBorderCap;
+        var MaxJuvKPBirths = BreedingArea * JuvKPBorderCap;
         float juv = JuvKP[venNr];
         float juvMortality = JuvKPMort * juv;
         float ad = AdKP[venNr];
-        float adBirths = System.Math.Min(ad * KPBirthRate, MaxJuvKPDepth);
+        float adBirths = System.Math.Min(ad * KPBirthRate, MaxJuvKPBirths);
         float zb = ZonneBaars[venNr];
         float zbConsumption = ZBPredate * zb;
         // Clamped at zero because predation and mortality together can exceed the current count.

@@ -81,8 +81,8 @@ public class EcoScript38 : Ecosim.EcoScript.EcoBase
         float JuvKPChange = JuvKP[venNr];
         float ZBChange = ZonneBaars[venNr];
         float newKP = 0;
-        float newZB = 0;
-        float KPMort = 0;
+        float newAdKP = 0;
+        float newJuvKP = 0;
         float KPReproduction = 0;
 
         // Adult mortality is applied first, so only the survivors reproduce.
@@ -97,17 +97,17 @@ public class EcoScript38 : Ecosim.EcoScript.EcoBase
         newKP = ForcePositive(JuvKPChange * JuvToAdRate);
         JuvKPChange = ForcePositive(JuvKPChange - JuvKPChange * JuvKPMort);
 
-        // Despite its name, this holds the next juvenile total: surviving juveniles plus this
+        // The next juvenile total: surviving juveniles plus this
         // year's births.
-        KPMort = ForcePositive(JuvKPChange + KPReproduction);
-        // Despite its name, this holds the next adult total: surviving adults plus the newly
+        newJuvKP = ForcePositive(JuvKPChange + KPReproduction);
+        // The next adult total: surviving adults plus the newly
         // matured juveniles.
-        newZB = ForcePositive(AdKPChange + newKP);
+        newAdKP = ForcePositive(AdKPChange + newKP);
 
         // The int cast truncates the fractional part, so a pond with very few fish can drop to 0
         // and stay there.
-        AdKP[venNr] = (int)newZB;
-        JuvKP[venNr] = (int)KPMort;
+        AdKP[venNr] = (int)newAdKP;
+        JuvKP[venNr] = (int)newJuvKP;
     }
 
     /// <summary>

@@ -273,13 +273,13 @@ public class EcoScript4 : EcoBase
     float juvonadsnoekTotal = Math.Max(juvonadSnoek - totSnoek + oversnoek, 0);
 
     // PredatedBySnoek
-    float totSnoekBlrGlzBrs = SnoekPredateOnSnoek * Snoek[venNr] * (juvonadsnoekTotal / (ZonneBaars[venNr] + juvonadsnoekTotal + 0.01f));
+    float totSnoekSnoek = SnoekPredateOnSnoek * Snoek[venNr] * (juvonadsnoekTotal / (ZonneBaars[venNr] + juvonadsnoekTotal + 0.01f));
 
     // PredatedByZonneBaars
     float totSnoekZonnebaars = ZBPredateOnSnoek * ZonneBaars[venNr] * (juvonadsnoekTotal / (ZonneBaars[venNr] + juvonadsnoekTotal + JuvKP[venNr] + 0.01f));
 
     // totLeft
-    juvonadsnoekTotal = Math.Max(juvonadsnoekTotal - totSnoekBlrGlzBrs - totSnoekZonnebaars, 0);
+    juvonadsnoekTotal = Math.Max(juvonadsnoekTotal - totSnoekSnoek - totSnoekZonnebaars, 0);
 
     // The cast truncates toward zero, so fractional fish are dropped every year. For example, 0.9
     // becomes 0, so a pool that falls below 1 stays empty unless fish disperse into it.

@@ -126,32 +126,32 @@ public class EcoScript5 : Ecosim.EcoScript.EcoBase
 		// Only nonzero cells are visited, so cells at 1 (off) are passed over by the check below.
 		markers.ProcessNotZero((x, y, val, ignore) =>
 		{
-			bool isWall = val >= 2;
-			if (isWall)
+			bool isOn = val >= 2;
+			if (isOn)
 			{
                 // Ponds are indexed 0 to 2, and each index addresses both the "Ven" layer and the
                 // population lists, so those lists need at least three entries.
                 for (int i=0; i<=2; i++)
 				{
-                    Ecosim.SceneData.Data v_i = progression.GetData("Ven"+i);
-					if (v_i.Get(x, y)>0 && !drained[i])
+                    Ecosim.SceneData.Data ven = progression.GetData("Ven"+i);
+					if (ven.Get(x, y)>0 && !drained[i])
                     {
 						drained[i] = true;
 						// The sum of two uniform draws minus 1 lies in [-1, 1], and clamping at 0
 						// gives a surviving fraction of 0 to 5%, or 0 about half the time. For
 						// example, draws of 0.8 and 0.6 give 0.4 × 0.05 = 0.02, so 1000 fish
 						// become 20.
-						float jubkp = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1f)*0.05f);
-						float slak = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1f)*0.05f);
+						float juvkppercentage = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1f)*0.05f);
+						float snoekpercentage = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1f)*0.05f);
                         // The offset of 1.2 shifts the range to [-1.2, 0.8], and the factor 0.1
                         // caps it at 8%. Survival is zero more often than for the other two
                         // species.
-                        float pos = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1.2f)*0.1f);
+                        float zbpercentage = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1.2f)*0.1f);
 						// A cell that lies in more than one pond cuts each of those ponds. A pond
 						// is cut once, however many of its cells are marked.
-						JuvKP[i] = (int)(jubkp * JuvKP[i]);
-						Snoek[i] = (int)(slak * Snoek[i]);
-                        ZonneBaars[i] = (int)(pos * ZonneBaars[i]);
+						JuvKP[i] = (int)(juvkppercentage * JuvKP[i]);
+						Snoek[i] = (int)(snoekpercentage * Snoek[i]);
+                        ZonneBaars[i] = (int)(zbpercentage * ZonneBaars[i]);
                     }
 				}
                 // Setting the cell back to 1 ends the drain after one year, and the player has to

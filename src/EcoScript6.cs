@@ -116,14 +116,14 @@ public class EcoScript6 : Ecosim.EcoScript.EcoBase
 		SparseBitMap8 markers = progression.GetData<SparseBitMap8>(AREA);
 		markers.ProcessNotZero((x, y, val, ignore) =>
 		{
-			bool isWall = val >= 2;
-			if (isWall)
+			bool isOn = val >= 2;
+			if (isOn)
 			{
                 // Ponds 0 to 2 match the "Ven0".."Ven2" layers and the list indices.
                 for (int i=0; i<=2; i++)
 				{
-                    Ecosim.SceneData.Data v_i = progression.GetData("Ven"+i);
-					if (v_i.Get(x, y)>0)
+                    Ecosim.SceneData.Data ven = progression.GetData("Ven"+i);
+					if (ven.Get(x, y)>0)
                     {
 						// Each marked cell inside a pond multiplies that pond's count by 0.45,
 						// truncated. Two marked cells in the same pond give 0.45 × 0.45 ≈ 0.20, so

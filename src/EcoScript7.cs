@@ -289,16 +289,16 @@ using Ecosim.Book;
 					// The tile is checked against all three pond layers. A tile marked in more
 					// than one layer reduces every pond it belongs to, and each pond is cut once,
 					// however many of its tiles are marked.
-					for (int tier=0; tier <= 2; tier++)
+					for (int i=0; i <= 2; i++)
 					{
-						var ven = progression.GetData("Ven" + tier);
-						if (ven.Get(x, y) > 0 && !cut[tier])
+						var ven = progression.GetData("Ven" + i);
+						if (ven.Get(x, y) > 0 && !cut[i])
 						{
-							cut[tier] = true;
+							cut[i] = true;
 							// ok, we selected a tile that is part of this ven.
 							// the fish populations are reduced to at most 5%
 
-							float jaspercentage   = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1.0) * 0.05f);
+							float juvkppercentage = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1.0) * 0.05f);
 							// Each species gets its own independent draw, so one pond can lose all
 							// its pike and still keep some sunfish.
 							float snoekpercentage = Math.Max(0, (float)(rnd.NextDouble() + rnd.NextDouble() - 1.0) * 0.05f);
@@ -306,9 +306,9 @@ using Ecosim.Book;
 
 							// The int cast truncates, so small populations drop to 0 easily. For
 							// example, 19 * 0.05 = 0.95 truncates to 0.
-							JuvKP[tier]       = (int)(JuvKP[tier]       * jaspercentage);
-							Snoek[tier]       = (int)(Snoek[tier]       * snoekpercentage);
-							ZonneBaars[tier]  = (int)(ZonneBaars[tier]  * zbpercentage);
+							JuvKP[i]       = (int)(JuvKP[i]       * juvkppercentage);
+							Snoek[i]       = (int)(Snoek[i]       * snoekpercentage);
+							ZonneBaars[i]  = (int)(ZonneBaars[i]  * zbpercentage);
 
 							hasActiveMarkers = true;
 						}
