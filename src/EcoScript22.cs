@@ -217,34 +217,34 @@ public class EcoScript22 : Ecosim.EcoScript.EcoBase {
 			// The count map is fetched inside the loop, so every survey reads the same current
 			// counts.
 			var juv_kp = progression.GetData("JuvKP");
-			var translated_data_raw = new Ecosim.SceneData.SparseBitMap8(scene);
-			var translated_data_val = new Ecosim.SceneData.SparseBitMap8(scene);
+			var groupMap = new Ecosim.SceneData.SparseBitMap8(scene);
+			var totalMap = new Ecosim.SceneData.SparseBitMap8(scene);
 
 			foreach (var coordVal in selMap.EnumerateNotZero()) {
 				var coord = (Ecosim.Coordinate) coordVal;
-				var jk = juv_kp.Get(coord);
+				var count = juv_kp.Get(coord);
 				// A count of zero or below leaves the class unset on this tile, so it reads as
 				// zero in the class map while the raw count is still stored below.
-				if (jk <= 0) {
+				if (count <= 0) {
 				}
-				else if(jk < 4) {
-					translated_data_raw.Set(coord, 1);
-				}else if(jk < 11) {
-					translated_data_raw.Set(coord, 2);
-				}else if(jk < 26) {
-					translated_data_raw.Set(coord, 3);
+				else if(count < 4) {
+					groupMap.Set(coord, 1);
+				}else if(count < 11) {
+					groupMap.Set(coord, 2);
+				}else if(count < 26) {
+					groupMap.Set(coord, 3);
 				}else {
-					translated_data_raw.Set(coord, 4);
+					groupMap.Set(coord, 4);
 				}
 				// The raw count is stored for every selected tile, including those with no class.
 				// SparseBitMap8 holds one byte per tile, so a count above that range may not
 				// survive unchanged.
-				translated_data_val.Set(coord, jk);
+				totalMap.Set(coord, count);
 			}
 
 			// Both maps are built fresh for each survey, so two active surveys in the same turn
 			// each get their own result under their own name.
-			AddInventarisation(inv.Name, translated_data_raw, translated_data_val);
+			AddInventarisation(inv.Name, groupMap, totalMap);
 			// The cost is taken once per survey whatever the number of tiles, and nothing here
 			// stops the budget from going below zero.
 			budget -= inv.Cost;

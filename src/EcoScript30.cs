@@ -419,27 +419,27 @@ public class EcoScript30 : EcoBase
             if (ven == null)
                 continue;
 
-            int Tkp = 0;
-            int Tzb = 0;
-            int Tsn = 0;
+            int totalKP = 0;
+            int totalZB = 0;
+            int totalSnoek = 0;
 
             // Sums over every non-zero tile of the pond, not only the selected tiles. For example,
-            // a pond whose tiles hold 2, 0 and 5 young toads gives Tkp = 7.
+            // a pond whose tiles hold 2, 0 and 5 young toads gives totalKP = 7.
             foreach (ValueCoordinate item2 in ven.EnumerateNotZero())
             {
                 Coordinate coord2 = (Coordinate)item2;
                 count++;
 
-                Tkp += kp.Get(coord2);
-                Tzb += zb.Get(coord2);
-                Tsn += sn.Get(coord2);
+                totalKP += kp.Get(coord2);
+                totalZB += zb.Get(coord2);
+                totalSnoek += sn.Get(coord2);
             }
 
 
             string logMessage = "Total (non-biased) species in Ven " + venIndex;
-            logMessage += "\nTotal JuvKP : " + Tkp;
-            logMessage += "\nTotal ZB : " + Tzb;
-            logMessage += "\nTotal Snoek : " + Tsn;
+            logMessage += "\nTotal JuvKP : " + totalKP;
+            logMessage += "\nTotal ZB : " + totalZB;
+            logMessage += "\nTotal Snoek : " + totalSnoek;
             LogDebug(logMessage);
 
             // The pass index picks the species: 0 is young toads, 1 is sunfish, 2 is pike. The
@@ -448,33 +448,33 @@ public class EcoScript30 : EcoBase
             {
                 Data inventarisationMap = null;
                 Data detailsMap = null;
-                int count1 = 0;
+                int amount = 0;
                 string type = string.Empty;
                 switch (i)
                 {
-                    case 0: inventarisationMap = inventarisationKP; detailsMap = detailsKP; count1 = Tkp; type = "JuvKP"; break;
-                    case 1: inventarisationMap = inventarisationZB; detailsMap = detailsZB; count1 = Tzb; type = "ZB"; break;
-                    case 2: inventarisationMap = inventarisationSn; detailsMap = detailsSn; count1 = Tsn; type = "Snoek"; break;
+                    case 0: inventarisationMap = inventarisationKP; detailsMap = detailsKP; amount = totalKP; type = "JuvKP"; break;
+                    case 1: inventarisationMap = inventarisationZB; detailsMap = detailsZB; amount = totalZB; type = "ZB"; break;
+                    case 2: inventarisationMap = inventarisationSn; detailsMap = detailsSn; amount = totalSnoek; type = "Snoek"; break;
                 }
 
                 //Apply bias
-                count1 = ProcessBias(count1, basicAction, inv.UIIndex);
-                LogDebug("Biased total of " + type + " : " + count1);
+                amount = ProcessBias(amount, basicAction, inv.UIIndex);
+                LogDebug("Biased total of " + type + " : " + amount);
 
                 //Legenda
-                if (count1 <= 0)             //0
+                if (amount <= 0)             //0
                 {
                     inventarisationMap.Set(coord, 1);
                 }
-                else if (count1 <= legendIcon1Value) //1-3
+                else if (amount <= legendIcon1Value) //1-3
                 {
                     inventarisationMap.Set(coord, 2);
                 }
-                else if (count1 <= legendIcon2Value) //4-10
+                else if (amount <= legendIcon2Value) //4-10
                 {
                     inventarisationMap.Set(coord, 3);
                 }
-                else if (count1 <= legendIcon3Value) //11-25
+                else if (amount <= legendIcon3Value) //11-25
                 {
                     inventarisationMap.Set(coord, 4);
                 }
@@ -485,7 +485,7 @@ public class EcoScript30 : EcoBase
 
                 // The detail layer stores the biased count, which may be negative if ProcessBias
                 // can return one.
-                detailsMap.Set(coord, count1);
+                detailsMap.Set(coord, amount);
             }
         }
         

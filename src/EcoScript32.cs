@@ -175,9 +175,9 @@ public class EcoScript32 : EcoBase
                 int totalZB = 0;
                 int totalSnoek = 0;
 
-                foreach (ValueCoordinate coef in ven.EnumerateNotZero())
+                foreach (ValueCoordinate tile in ven.EnumerateNotZero())
                 {
-                    var c = (Coordinate)coef;
+                    var c = (Coordinate)tile;
                     // This counts pond cells once per picked tile, not once per pond. For example,
                     // three picked tiles in a 40-cell pond add 120 to lastResearchCount.
                     bioCounter++;
@@ -186,11 +186,11 @@ public class EcoScript32 : EcoBase
                     totalSnoek += sn.Get(c);
                 }
 
-                string mes = "Total (non-biased) species in Ven " + venVar;
-                mes += "\nTotal JuvKP : " + totalKP;
-                mes += "\nTotal ZB : " + totalZB;
-                mes += "\nTotal Snoek : " + totalSnoek;
-                LogDebug(mes);
+                string logMessage = "Total (non-biased) species in Ven " + venVar;
+                logMessage += "\nTotal JuvKP : " + totalKP;
+                logMessage += "\nTotal ZB : " + totalZB;
+                logMessage += "\nTotal Snoek : " + totalSnoek;
+                LogDebug(logMessage);
 
                 // Index 0, 1 and 2 select toads, sunfish and pike. The switch below must keep the
                 // same order as the totals and names.

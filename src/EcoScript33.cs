@@ -91,7 +91,7 @@ public class EcoScript33 : EcoBase
           Data selection = inv.SelectionMap;
           SparseBitMap8 map = new SparseBitMap8(scene);
           BitMap16 unbiasedMap = new BitMap16(scene);
-          int totalValue = 0;
+          int count = 0;
           
           foreach (ValueCoordinate el in selection.EnumerateNotZero())
           {
@@ -108,13 +108,13 @@ public class EcoScript33 : EcoBase
 		  } else {
 			  continue;
 		  }
-		  totalValue++;
+		  count++;
 		  
       // The pond number indexes the list, so AdKP must hold at least three entries.
       int AdKp = this.AdKP[vId];
-      string log1 = "Total (non-biased) species in Ven " + vId;
-      log1 += "\nTotal AdKP : " + AdKp;
-      LogDebug(log1);
+      string log = "Total (non-biased) species in Ven " + vId;
+      log += "\nTotal AdKP : " + AdKp;
+      LogDebug(log);
       // Bias is applied once per tile, so tiles in the same pond can show different counts.
       AdKp = this.ProcessBias(AdKp, this.basicAction, inv.UIIndex);
       LogDebug("Biased total of AdKP : " + AdKp);
@@ -158,7 +158,7 @@ public class EcoScript33 : EcoBase
 		  // These fields are set before ResearchConducted so it sees the current research.
 		  lastResearch = inv.Name;
 		  lastResearchGroup = "Inventarisation";
-		  lastResearchCount = totalValue;
+		  lastResearchCount = count;
 		  ResearchConducted();
 	  }
 	  

@@ -192,8 +192,8 @@ public class EcoScript34 : EcoBase {
 
 	void DoSuccession() {
 		// Every survey started in this area is processed on each succession step.
-		foreach(var v in EnumerateActiveInventarisations(AREA)) {
-			ProcessInventarisation(v);
+		foreach(var inv in EnumerateActiveInventarisations(AREA)) {
+			ProcessInventarisation(inv);
 		}
 	}
 

@@ -176,8 +176,8 @@ public class EcoScript35 : EcoBase {
 
 	void DoSuccession() {
 		// Each active survey in this area is turned into a result layer on every succession step.
-		foreach(var v in EnumerateActiveInventarisations(AREA)) {
-			ProcessInventarisation(v);
+		foreach(var inv in EnumerateActiveInventarisations(AREA)) {
+			ProcessInventarisation(inv);
 		}
 	}
 

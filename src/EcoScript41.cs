@@ -270,9 +270,9 @@ public class EcoScript41 : EcoBase
     private void DoSuccession()
     {
         // add inventarisations and observations
-        foreach (var i in inventarisations)
+        foreach (var inv in inventarisations)
         {
-            var measurres = i.SelectionMap;
+            var selection = inv.SelectionMap;
 
             // The pike data is fetched again for every survey area but is the same for all of
             // them.
@@ -286,15 +286,15 @@ public class EcoScript41 : EcoBase
 
             var groupMap = new SparseBitMap8(scene);
             // Holds the raw pike count per selected tile, next to the class map.
-            var snoekGroupMap = new SparseBitMap8(scene);
+            var totalMap = new SparseBitMap8(scene);
 
             // Only tiles with a nonzero selection value are visited, so an empty selection adds an
             // inventarisation with empty maps.
-            foreach (Coordinate c in measurres.EnumerateNotZero())
+            foreach (Coordinate c in selection.EnumerateNotZero())
             {
                 int value = snoek.Get(c);
                 // A count of zero or below sets no class, so the tile keeps its default in
-                // groupMap. The raw value, negative ones included, still goes to snoekGroupMap.
+                // groupMap. The raw value, negative ones included, still goes to totalMap.
                 if (value > 0)
                 {
                     // The bounds are exclusive upper limits. For example, 3 gives class 1, 4 and
@@ -308,13 +308,13 @@ public class EcoScript41 : EcoBase
                     else
                         groupMap.Set(c, 4); // coordinate was measured
                 }
-                snoekGroupMap.Set(c, value);
+                totalMap.Set(c, value);
             }
 
-            AddInventarisation(i.Name, groupMap, snoekGroupMap);
+            AddInventarisation(inv.Name, groupMap, totalMap);
             // Cost is charged once per survey area, not per tile, and is charged even when no tile
             // was selected. The budget is not checked, so it can go below zero.
-            budget -= i.Cost;
+            budget -= inv.Cost;
         }
     }
     /// <summary>

@@ -96,9 +96,9 @@ namespace Ecosim.EcoScript
         {
             // Each active survey in this area becomes its own inventarisation, with its own maps
             // and its own charge.
-            foreach (var kv in EnumerateActiveInventarisations(AREA))
+            foreach (var inv in EnumerateActiveInventarisations(AREA))
             {
-                var selection = kv.SelectionMap;
+                var selection = inv.SelectionMap;
                 // The pike layer is looked up again for each survey. All surveys read the same
                 // current counts.
                 var snoekData = progression.GetData(nameof(Snoek));
@@ -129,7 +129,7 @@ namespace Ecosim.EcoScript
                     // keeps only its class.
                     totalMap.Set(c, value);
                 }
-                AddInventarisation(kv.Name, groupMap, totalMap);
+                AddInventarisation(inv.Name, groupMap, totalMap);
                 // The charge is the number of selected tiles times the cost of the first UI entry.
                 // For example, 12 tiles at a cost of 50 deducts 600. Only uiList[0] is used, so
                 // every survey of this action is priced the same.
