@@ -256,17 +256,17 @@ public class EcoScript11 : EcoBase {
             if (val > 0)
             {
                 // The land elevation at the point minus the predetermined elevation effect
-                float val2 = land.GetHeight(x, y) - heightEffect[val];
+                float waterHeight = land.GetHeight(x, y) - heightEffect[val];
                 // Get the previously established water height
                 float elevation = calculated.GetHeight(x, y);
                 // Only if the previously established elevation is higher than the new elevation
                 // we overwrite it with the lower elevation
-                if (val2 < elevation)
+                if (waterHeight < elevation)
                 {
                     // Water height can only go down here, never up, so the result is the lower of
                     // the fixed grid and the canal-based level. For example, grid 9.7 and canal
                     // level 9.6 gives 9.6, and grid 9.5 stays 9.5.
-                    calculated.SetHeight(x, y, val2);
+                    calculated.SetHeight(x, y, waterHeight);
                 }
             }
         }, null);

@@ -214,16 +214,16 @@ public class EcoScript25 : Ecosim.EcoScript.EcoBase
     {
         // backup is null outside a selected action, so this handler must only run while markers
         // are shown.
-        Data grids= progression.GetData (AREA);
-        int currentGrid = grids.Get(c);
-		if (currentGrid == 1) {
-			grids.Set(c, 2);
+        Data overflows= progression.GetData (AREA);
+        int currentOverflow = overflows.Get(c);
+		if (currentOverflow == 1) {
+			overflows.Set(c, 2);
 			// LOOK OUT: backup only gets valid info in ActionSelected
 			if (backup.Get (c) == 1) {
 				action.uiList [0].estimatedTotalCostForYear += action.uiList [0].cost;
 			}
-		} else if(currentGrid == 2){
-			grids.Set(c, 1);
+		} else if(currentOverflow == 2){
+			overflows.Set(c, 1);
 			// LOOK OUT: backup only gets valid info in ActionSelected
 			if (backup.Get (c) == 1) {
 				action.uiList [0].estimatedTotalCostForYear -= action.uiList [0].cost;

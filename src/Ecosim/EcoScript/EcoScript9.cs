@@ -253,13 +253,13 @@ namespace Ecosim.EcoScript
 		/// </summary>
 		private void CountTiles(int venNr)
 		{
-			Data veg = progression.GetData("Ven" + venNr);
+			Data ven = progression.GetData("Ven" + venNr);
 			Data breeding = progression.GetData("BreedingZB");
 			int tileCount = 0;
 			int breedingArea = 0;
 			// Only nonzero tiles of the pool layer count, so a pool with no tiles yields 0 for
 			// both numbers.
-			foreach(var vc in veg.EnumerateNotZero())
+			foreach(var vc in ven.EnumerateNotZero())
 			{
 				tileCount++;
 				// Any nonzero breeding value counts, not only the 1 written in DoSuccession.
